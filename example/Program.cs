@@ -76,7 +76,7 @@ static void Show()
     Character("Phase1", GameObject.Find("Phase1")?.GetComponent<Phase1>()?.HP);
     Character("Enemy", GameObject.Find("Enemy")?.GetComponent<EnemyAi>()?.HP);
     var line = GameObject.Find("Enemy")?.GetComponent<LineRenderer>();
-    if (line != null && line.enabled) Console.WriteLine($"   line {line.GetPosition(0)} -> {line.GetPosition(1)} {line.startColor}");
+    if (line != null && line.enabled && line.positionCount == 2) Console.WriteLine($"   line {line.GetPosition(0)} -> {line.GetPosition(1)} {line.startColor}");
 }
 
 static void Character(string name, int? hp)
