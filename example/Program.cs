@@ -72,18 +72,18 @@ static void Show()
         if (text != null && text.text != "") Console.WriteLine($"   {g.name}: \"{text.text}\" {text.color}");
         if (sprite != null && g.GetComponent<Rigidbody2D>() == null) Console.WriteLine($"   ({g.name} shown)");
     }
-    Character("Player", GameObject.Find("Player")?.GetComponent<CharacterAttack>()?.HP);
-    Character("Phase1", GameObject.Find("Phase1")?.GetComponent<Phase1>()?.HP);
-    Character("Enemy", GameObject.Find("Enemy")?.GetComponent<EnemyAi>()?.HP);
+    Character("Player", g => g.GetComponent<CharacterAttack>().HP);
+    Character("Phase1", g => g.GetComponent<Phase1>().HP);
+    Character("Enemy", g => g.GetComponent<EnemyAi>().HP);
     var line = GameObject.Find("Enemy")?.GetComponent<LineRenderer>();
     if (line != null && line.enabled && line.positionCount == 2) Console.WriteLine($"   line {line.GetPosition(0)} -> {line.GetPosition(1)} {line.startColor}");
 }
 
-static void Character(string name, int? hp)
+static void Character(string name, Func<GameObject, int> hp)
 {
-    if (hp == null) return;
     var character = GameObject.Find(name);
+    if (character == null) return;
     var sprite = character.GetComponent<SpriteRenderer>();
-    Console.WriteLine($"   {name}: HP {hp} at {character.transform.position} facing {(sprite.flipX ? "right" : "left")}"
+    Console.WriteLine($"   {name}: HP {hp(character)} at {character.transform.position} facing {(sprite.flipX ? "right" : "left")}"
         + $" {sprite.color}{(sprite.enabled && sprite.sprite != null ? " sprite " + sprite.sprite.name : " no sprite")}");
 }

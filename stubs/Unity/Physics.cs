@@ -93,8 +93,9 @@ namespace UnityEngine
         // One fixed step: bodies fall and move, stop on solid colliders (those of objects without a body), then triggers report what they overlap.
         internal static void Step(float deltaTime)
         {
-            var solids = Colliders().Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToList();
-            foreach (var body in Colliders().Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).Distinct().ToList())
+            var all = Colliders();
+            var solids = all.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToList();
+            foreach (var body in all.Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).Distinct())
             {
                 var box = body.GetComponent<Collider2D>();
                 body.linearVelocityY += gravity * deltaTime;
@@ -106,7 +107,6 @@ namespace UnityEngine
                     body.linearVelocityY = 0;
                 }
             }
-            var all = Colliders();
             foreach (var trigger in all.Where(c => c.isTrigger))
                 foreach (var other in all.Where(c => c.gameObject != trigger.gameObject && Overlap(trigger.bounds, c.bounds)))
                     foreach (var behaviour in trigger.gameObject.components.OfType<MonoBehaviour>())
