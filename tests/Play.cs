@@ -37,7 +37,7 @@ static class Play
     public static void Fight(int day, int phase1Defeated = 0, int humanoidDefeated = 0)
     {
         Story("fight " + day, phase1Defeated, humanoidDefeated);
-        while (!Find<CharacterMovement>("Player").enabled) Click();
+        Until(() => Find<CharacterMovement>("Player").enabled, clicking: true);
     }
 
     public static void Click()
