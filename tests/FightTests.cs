@@ -227,6 +227,23 @@ public class FightTests
     }
 
     [Fact]
+    public void AHumanoidFallingDuringItsLaserWarningFiresNoMore()
+    {
+        Play.Story("fight 6", phase1Defeated: 3, humanoidDefeated: 2);
+        Engine.Run(20);
+        Play.Until(() => Play.Find<CharacterMovement>("Player").enabled, clicking: true);
+        Play.Until(() => Play.Find<TMP_Text>("WarningText").text.StartsWith("Pozor! lejzr přichází"));
+        var player = Play.Find<CharacterAttack>("Player");
+        Play.Find<EnemyAi>("Enemy").HP = player.damage;
+        Play.Hold(KeyCode.D, 0.5f);
+        Play.Click();
+        Assert.Contains("AfterAfterSixthDay", Play.Output.ToString());
+        Engine.Run(6);
+        Assert.Equal("", Play.Find<TMP_Text>("WarningText").text);
+        Assert.Equal(100, player.HP);
+    }
+
+    [Fact]
     public void TheHumanoidFallsAfterEnoughStrikesAndTheFifthDayFollows()
     {
         Play.Fight(4, phase1Defeated: 3);

@@ -187,6 +187,12 @@ public class EnemyAi : MonoBehaviour
         cadaver.SetActive(true);
         enemySpriteRenderer.enabled = false;
         gameObject.GetComponent<EnemyAi>().enabled = false;
+        // Disabling does not stop coroutines: end the attack under way, ready to fight again if enabled once more
+        StopAllCoroutines();
+        isAttacking = false;
+        attackReady = true;
+        Line.enabled = false;
+        WarningText.text = "";
         
         if (evolutionManager.humanoidDefeated == 1)
         {

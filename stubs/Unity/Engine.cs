@@ -131,6 +131,8 @@ namespace UnityEngine
             if (coroutine.Step()) Engine.coroutines.Add(coroutine);
             return coroutine;
         }
+
+        public void StopAllCoroutines() => Engine.coroutines.ForEach(c => c.stopped |= c.owner == this);
     }
 
     public class WaitForSeconds
@@ -147,7 +149,8 @@ namespace UnityEngine
 
     public class Coroutine
     {
-        readonly MonoBehaviour owner;
+        internal readonly MonoBehaviour owner;
+        internal bool stopped;
         readonly Stack<IEnumerator> routines = new();
         object waitingFor;
         double resumeAt;
@@ -158,8 +161,8 @@ namespace UnityEngine
             routines.Push(routine);
         }
 
-        // A coroutine stops with its object's destruction or deactivation, not when its behaviour is disabled.
-        internal bool Alive => owner.gameObject.activeInHierarchy;
+        // A coroutine stops with its object's destruction or deactivation, or StopAllCoroutines, not when its behaviour is disabled.
+        internal bool Alive => !stopped && owner.gameObject.activeInHierarchy;
 
         internal bool Ready => waitingFor switch
         {
