@@ -132,7 +132,7 @@ public class Phase1 : MonoBehaviour
         audioSource.PlayOneShot(finalStrike);
         Debug.Log("Enemy died!");
         cadaver.SetActive(true);
-        spriteRenderer.GetComponent<SpriteRenderer>().sprite = null;
+        spriteRenderer.sprite = null;
         gameObject.GetComponent<Phase1>().enabled = false;
         if (evolutionManager.phase1Defeated == 1)
         {
