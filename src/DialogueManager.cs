@@ -163,10 +163,6 @@ public class DialogueManager : MonoBehaviour
         {
             enemyText.text = "";
         }
-        if (enemyText != null)
-        {
-            enemyText.text = "";
-        }
         if (playerText != null)
         {
             playerText.text = "";
@@ -200,10 +196,6 @@ public class DialogueManager : MonoBehaviour
         {
             enemyText.text = "";
         }
-        if (enemyText != null)
-        {
-            enemyText.text = "";
-        }
         if (playerText != null)
         {
             playerText.text = "";
@@ -233,10 +225,6 @@ public class DialogueManager : MonoBehaviour
         BlockGameplay(true);
 
         //clear dialogue
-        if (enemyText != null)
-        {
-            enemyText.text = "";
-        }
         if (enemyText != null)
         {
             enemyText.text = "";
@@ -275,10 +263,6 @@ public class DialogueManager : MonoBehaviour
         {
             enemyText.text = "";
         }
-        if (enemyText != null)
-        {
-            enemyText.text = "";
-        }
         if (playerText != null)
         {
             playerText.text = "";
@@ -305,10 +289,6 @@ public class DialogueManager : MonoBehaviour
         BlockGameplay(true);
 
         //clear dialogue
-        if (enemyText != null)
-        {
-            enemyText.text = "";
-        }
         if (enemyText != null)
         {
             enemyText.text = "";
